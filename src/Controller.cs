@@ -1456,6 +1456,8 @@
 		/// </summary>
 		public void SetTotalKills(int kills)
 		{
+			IncrementAndroidAchievmentCount("YOUR_GPG_ACHIEVEMENT_TOTAL_KILLS_5000", kills);
+			IncrementAndroidAchievmentCount("YOUR_GPG_ACHIEVEMENT_TOTAL_KILLS_20000", kills);
 			kills += GetTotalKills();
 			if(kills >= 500 && kills <= 600)
 			{
@@ -1466,13 +1468,11 @@
 				KTGameCenter.SharedCenter().SubmitAchievement(100, "grp.com.tiger.rampage.smash100", true);
 			}
 			SaveValue(totalKillsKey, kills);
-			IncrementAndroidAchievmentCount("YOUR_GPG_ACHIEVEMENT_TOTAL_KILLS_5000", kills);
-			IncrementAndroidAchievmentCount("YOUR_GPG_ACHIEVEMENT_TOTAL_KILLS_20000", kills);
 		}
 		
 		/// <summary>
-		/// Runs only on Android builds that are not Amazon. The new total kills value is passed as
-		/// the increment step.
+		/// Runs only on Android builds that are not Amazon. The round's kills are passed as the
+		/// increment step.
 		/// </summary>
 		private void IncrementAndroidAchievmentCount(string key, int kills)
 		{
@@ -1631,8 +1631,7 @@
 			int diff = time - lastTime;
 			if(diff > refillTime)
 			{
-				PlayerPrefs.SetInt(lastTimeKey, time);
-				PlayerPrefs.Save();
+				SaveValue(lastTimeKey, time);
 				int energyGen = diff / refillTime;
 				int newValue = GetEnergyCount() + energyGen;
 				if(newValue > 8)
@@ -1703,6 +1702,11 @@
 		
 		void AddNotification(float time, string message)
 		{
+			NotificationServices.CancelAllLocalNotifications();
+			LocalNotification notification = new LocalNotification();
+			notification.fireDate = System.DateTime.Now.AddSeconds(time);
+			notification.alertBody = message;
+			NotificationServices.ScheduleLocalNotification(notification);
 		}
 		
 		/// <summary>

@@ -1176,6 +1176,7 @@ public class GameController : MonoBehaviour
 	public void SwitchLights()
 	{
 		RenderSettings.skybox = SharedController().nightSkybox;
+		switchLight = true;
 		StartCoroutine(HideFireRainEffect());
 	}
 	
