@@ -108,7 +108,10 @@ public static class Program
 				if (target == null)
 					Console.WriteLine("nothing named " + words[1] + " is on the screen");
 				else
+				{
 					target.SendMessage("OnClick");
+					Console.WriteLine("OnClick sent to " + words[1]);
+				}
 				return true;
 			case "wait/2":
 				if (!Number(words[1], out x))
