@@ -68,6 +68,11 @@ public static class Program
 			case "mission/3":
 				if (!Number(words[1], out x) || !Number(words[2], out y))
 					return false;
+				if (x < 1 || x > 6 || y < 1 || y > 12)
+				{
+					Console.WriteLine("there are worlds 1 to 6 with missions 1 to 12");
+					return true;
+				}
 				controller.envNumber = (int)x;
 				if (!controller.IsMissionUnlocked((int)y))
 				{
@@ -129,6 +134,11 @@ public static class Program
 	/// <summary>What the level and mission menus do: spend one energy, then start the level.</summary>
 	static void Spend(Controller controller, int level)
 	{
+		if (level < 1 || level > 6)
+		{
+			Console.WriteLine("there are levels 1 to 6");
+			return;
+		}
 		if (!controller.DecreaseEnergy())
 		{
 			Console.WriteLine("no energy");
