@@ -50,15 +50,7 @@ public static class PlayGameServices
 	public static void authenticate()
 	{
 		authenticationCount++;
-		if (authenticationError != null)
-		{
-			if (GPGManager.authenticationFailedEvent != null)
-				GPGManager.authenticationFailedEvent(authenticationError);
-		}
-		else if (GPGManager.authenticationSucceededEvent != null)
-		{
-			GPGManager.authenticationSucceededEvent(LocalPlayerId);
-		}
+		GPGManager.AnswerSignIn(authenticationError);
 	}
 
 	public static GPGPlayerInfo getLocalPlayerInfo()
@@ -78,8 +70,7 @@ public static class PlayGameServices
 		Dictionary<string, object> report = new Dictionary<string, object>();
 		report["leaderboardId"] = leaderboardId;
 		report["score"] = score;
-		if (GPGManager.submitScoreSucceededEvent != null)
-			GPGManager.submitScoreSucceededEvent(leaderboardId, report);
+		GPGManager.AnswerSubmit(leaderboardId, report);
 	}
 
 	public static void loadScoresForLeaderboard(string leaderboardId, GPGLeaderboardTimeScope timeScope, bool isSocial, bool personalWindow)
@@ -98,15 +89,13 @@ public static class PlayGameServices
 				scores.Add(score);
 			}
 		}
-		if (GPGManager.loadScoresSucceededEvent != null)
-			GPGManager.loadScoresSucceededEvent(scores);
+		GPGManager.AnswerLoad(scores);
 	}
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)
 	{
 		bool newlyUnlocked = unlockedAchievements.Add(achievementId);
-		if (GPGManager.unlockAchievementSucceededEvent != null)
-			GPGManager.unlockAchievementSucceededEvent(achievementId, newlyUnlocked);
+		GPGManager.AnswerUnlock(achievementId, newlyUnlocked);
 	}
 
 	public static void incrementAchievement(string achievementId, int numSteps)
@@ -114,40 +103,73 @@ public static class PlayGameServices
 		int steps;
 		achievementSteps.TryGetValue(achievementId, out steps);
 		achievementSteps[achievementId] = steps + numSteps;
-		if (GPGManager.incrementAchievementSucceededEvent != null)
-			GPGManager.incrementAchievementSucceededEvent(achievementId, false);
+		GPGManager.AnswerIncrement(achievementId);
 	}
 }
 
+#pragma warning disable 67
 /// <summary>The service's answers. Events that nothing on this machine can raise (cloud data, sharing, sign-out) are only declared.</summary>
 public static class GPGManager
 {
-	public static Action<string> authenticationSucceededEvent;
-	public static Action<string> authenticationFailedEvent;
-	public static Action licenseCheckFailedEvent;
-	public static Action<string> profileImageLoadedAtPathEvent;
-	public static Action<string> finishedSharingEvent;
-	public static Action userSignedOutEvent;
-	public static Action<string> reloadDataForKeyFailedEvent;
-	public static Action<string> reloadDataForKeySucceededEvent;
-	public static Action<string> loadCloudDataForKeyFailedEvent;
-	public static Action<int, string> loadCloudDataForKeySucceededEvent;
-	public static Action<string> updateCloudDataForKeyFailedEvent;
-	public static Action<int, string> updateCloudDataForKeySucceededEvent;
-	public static Action<string> clearCloudDataForKeyFailedEvent;
-	public static Action<string> clearCloudDataForKeySucceededEvent;
-	public static Action<string> deleteCloudDataForKeyFailedEvent;
-	public static Action<string> deleteCloudDataForKeySucceededEvent;
-	public static Action<string, string> unlockAchievementFailedEvent;
-	public static Action<string, bool> unlockAchievementSucceededEvent;
-	public static Action<string, string> incrementAchievementFailedEvent;
-	public static Action<string, bool> incrementAchievementSucceededEvent;
-	public static Action<string, string> revealAchievementFailedEvent;
-	public static Action<string> revealAchievementSucceededEvent;
-	public static Action<string, string> submitScoreFailedEvent;
-	public static Action<string, Dictionary<string, object>> submitScoreSucceededEvent;
-	public static Action<string, string> loadScoresFailedEvent;
-	public static Action<List<GPGScore>> loadScoresSucceededEvent;
+	public static event Action<string> authenticationSucceededEvent;
+	public static event Action<string> authenticationFailedEvent;
+	public static event Action licenseCheckFailedEvent;
+	public static event Action<string> profileImageLoadedAtPathEvent;
+	public static event Action<string> finishedSharingEvent;
+	public static event Action userSignedOutEvent;
+	public static event Action<string> reloadDataForKeyFailedEvent;
+	public static event Action<string> reloadDataForKeySucceededEvent;
+	public static event Action<string> loadCloudDataForKeyFailedEvent;
+	public static event Action<int, string> loadCloudDataForKeySucceededEvent;
+	public static event Action<string> updateCloudDataForKeyFailedEvent;
+	public static event Action<int, string> updateCloudDataForKeySucceededEvent;
+	public static event Action<string> clearCloudDataForKeyFailedEvent;
+	public static event Action<string> clearCloudDataForKeySucceededEvent;
+	public static event Action<string> deleteCloudDataForKeyFailedEvent;
+	public static event Action<string> deleteCloudDataForKeySucceededEvent;
+	public static event Action<string, string> unlockAchievementFailedEvent;
+	public static event Action<string, bool> unlockAchievementSucceededEvent;
+	public static event Action<string, string> incrementAchievementFailedEvent;
+	public static event Action<string, bool> incrementAchievementSucceededEvent;
+	public static event Action<string, string> revealAchievementFailedEvent;
+	public static event Action<string> revealAchievementSucceededEvent;
+	public static event Action<string, string> submitScoreFailedEvent;
+	public static event Action<string, Dictionary<string, object>> submitScoreSucceededEvent;
+	public static event Action<string, string> loadScoresFailedEvent;
+	public static event Action<List<GPGScore>> loadScoresSucceededEvent;
+#pragma warning restore 67
+
+	internal static void AnswerUnlock(string achievementId, bool newlyUnlocked)
+	{
+		if (unlockAchievementSucceededEvent != null)
+			unlockAchievementSucceededEvent(achievementId, newlyUnlocked);
+	}
+
+	internal static void AnswerIncrement(string achievementId)
+	{
+		if (incrementAchievementSucceededEvent != null)
+			incrementAchievementSucceededEvent(achievementId, false);
+	}
+
+	internal static void AnswerSignIn(string error)
+	{
+		if (error != null && authenticationFailedEvent != null)
+			authenticationFailedEvent(error);
+		else if (error == null && authenticationSucceededEvent != null)
+			authenticationSucceededEvent(PlayGameServices.LocalPlayerId);
+	}
+
+	internal static void AnswerSubmit(string leaderboardId, Dictionary<string, object> report)
+	{
+		if (submitScoreSucceededEvent != null)
+			submitScoreSucceededEvent(leaderboardId, report);
+	}
+
+	internal static void AnswerLoad(List<GPGScore> scores)
+	{
+		if (loadScoresSucceededEvent != null)
+			loadScoresSucceededEvent(scores);
+	}
 }
 
 namespace Prime31
