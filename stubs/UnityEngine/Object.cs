@@ -1,9 +1,7 @@
 // A plain stand-in for the Unity engine, written for this game: objects, game objects, components
 // and scripts. A destroyed object compares equal to null, as in Unity.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -98,10 +96,6 @@ namespace UnityEngine
 		internal bool kept;
 		internal readonly List<Component> components = new List<Component>();
 		private readonly Transform ownTransform;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{

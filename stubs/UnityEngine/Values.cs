@@ -14,11 +14,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public override string ToString()
-		{
-			return string.Format("({0:0.0}, {1:0.0})", x, y);
-		}
 	}
 
 	public struct Vector3
@@ -101,11 +96,6 @@ namespace UnityEngine
 		{
 			t = Math.Max(0f, Math.Min(1f, t));
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("RGBA({0:0.000}, {1:0.000}, {2:0.000}, {3:0.000})", r, g, b, a);
 		}
 	}
 
