@@ -1,6 +1,7 @@
 // A plain stand-in for the Unity engine, written for this game: objects, game objects, components
 // and scripts. A destroyed object compares equal to null, as in Unity.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
