@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal const float FixedStep = 0.02f;
+		private const float FixedStep = 0.02f;
 		private const float Gravity = 9.81f;
 		private const double Slack = 1e-6;
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;

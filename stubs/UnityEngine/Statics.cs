@@ -8,8 +8,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float time { get { return (float)Engine.now; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
 	}
 
 	public enum KeyCode

@@ -61,8 +61,6 @@ namespace UnityEngine
 	{
 		internal float yaw;
 
-		public static Quaternion identity { get { return new Quaternion(); } }
-
 		public static Quaternion Euler(float x, float y, float z)
 		{
 			Quaternion q = new Quaternion();
