@@ -511,7 +511,7 @@ public class GameController : MonoBehaviour
 		}
 		if (Controller.SharedController())
 		{
-			Controller.SharedController().SetTotalRainmaker(totalHydrants);
+			Controller.SharedController().SetTotalRainmaker(Controller.SharedController().GetTotalRainmaker());
 		}		
 	}
 	
@@ -535,7 +535,7 @@ public class GameController : MonoBehaviour
 		totalPlanes++;
 		if (Controller.SharedController())
 		{
-			Controller.SharedController().SetTotalSnowman(totalPlanes);
+			Controller.SharedController().SetTotalSnowman(Controller.SharedController().GetTotalSnowman());
 		}
 	}
 	

@@ -253,16 +253,22 @@ public class GameControllerTests
 		game.IncreaseHydrants();
 		Assert.True(Game.Goat.rainEffect.activeSelf);
 		Assert.Equal("Rain Shower", game.msgLabel.text);
-		Assert.True(controller.GetTotalRainmaker() >= 20);
+		Assert.Equal(20, controller.GetTotalRainmaker());
 		Engine.Run(20.1f);
 		Assert.False(Game.Goat.rainEffect.activeSelf);
 		game.IncreasePlanes();
-		Assert.True(controller.GetTotalSnowman() >= 1);
+		Assert.Equal(1, controller.GetTotalSnowman());
 
 		game.UpdateMissionCount();
 		Assert.Equal("1/2", game.bombsLabel.text);
 		game.UpdateMissionCount(5);
 		Assert.Equal("2/2", game.bombsLabel.text);
+
+		game = Game.Round(2);
+		game.IncreaseHydrants();
+		game.IncreasePlanes();
+		Assert.Equal(21, controller.GetTotalRainmaker());
+		Assert.Equal(2, controller.GetTotalSnowman());
 	}
 
 	[Fact]
