@@ -313,7 +313,7 @@
 			if(!currentLeaderboardId.Equals(string.Empty))
 			{
 				if(!isAmazon)
-				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, false);
+				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, true);
 			}
         }
 
@@ -547,12 +547,12 @@
 			if(currentLeaderboardId.Equals(androidHighScoreKey))
 			{
 				currentLeaderboardId = androidTotalKillsKey;
-				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, false);
+				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, true);
 			}
 			else if(currentLeaderboardId.Equals(androidTotalKillsKey))
 			{
 				currentLeaderboardId = androidTotalScoreKey;
-				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, false);
+				PlayGameServices.loadScoresForLeaderboard(currentLeaderboardId, GPGLeaderboardTimeScope.AllTime, false, true);
 			}
         }
 
@@ -1355,8 +1355,8 @@
 		
 		#region Mission Step #3
 		/// <summary>
-		/// Only the first character of the OS string is parsed. For example, "7.1" gives 7. If
-		/// parsing fails, TryParse sets value to 0.
+		/// Only the major version of the OS string is parsed. For example, "7.1" gives 7 and
+		/// "10.3" gives 10. If parsing fails, TryParse sets value to 0.
 		/// </summary>
 		public float iOSVersion
 		{
@@ -1364,7 +1364,7 @@
 		 {
 			float value = -1;
 		    string version = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-		    float.TryParse(version.Substring(0,1), out value);
+		    float.TryParse(version.Split('.')[0], out value);
 		    return value;
 		 }
 		

@@ -820,7 +820,7 @@ public class GameController : MonoBehaviour
 					
 					Controller.currentLeaderboardId = Controller.androidHighScoreKey;
 					PlayGameServices.loadScoresForLeaderboard(Controller.androidHighScoreKey, 
-					                                          GPGLeaderboardTimeScope.AllTime, false, false);
+					                                          GPGLeaderboardTimeScope.AllTime, false, true);
 				}
 			}
 		}
@@ -919,8 +919,6 @@ public class GameController : MonoBehaviour
 		GoatController.SharedController().BecomeIdle(true);
 		GoatController.SharedController().CreateRagdoll();	
 		
-		// Here the score is only submitted when an AdManager exists; the time-out path submits it
-		// either way.
 		if (AdManager.SharedController())
 		{
 			if (hasCheckedForCBVideo == false)
@@ -931,8 +929,8 @@ public class GameController : MonoBehaviour
 				Controller.SharedController().CheckForChartboostVideo();
 			}
 			
-			CalculateAndSubmitScore();
 		}
+		CalculateAndSubmitScore();
 	}
 
 	private void On_JoystickMoveStart(MovingJoystick move)
@@ -1078,8 +1076,8 @@ public class GameController : MonoBehaviour
 	/// </param>
 	public void PlayExplosion(GameObject obj)
 	{
-		// Stopping by name only affects coroutines started by name; these were started by
-		// IEnumerator, so the earlier timers keep running.
+		// Stopping by name only affects coroutines started by name, so the effect's timer is
+		// started by name and an earlier one is stopped; each bomb keeps its own removal.
 		StopCoroutine("RemoveExplosion");
 		StopCoroutine("RemoveExplosive");
 		
@@ -1088,7 +1086,7 @@ public class GameController : MonoBehaviour
 		explosionEffect.SetActive(false);
 		explosionEffect.transform.position = obj.transform.position;
 		explosionEffect.SetActive(true);	
-		StartCoroutine(RemoveExplosion(3));	
+		StartCoroutine("RemoveExplosion", 3f);	
 		
 		StartCoroutine(RemoveExplosive(obj, 1f));
 	}

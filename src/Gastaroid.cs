@@ -5,7 +5,7 @@ public class Gastaroid : MonoBehaviour
 	private bool shouldMove;
 	
 	// Use this for initialization
-	void Start () 
+	void Awake () 
 	{
 		shouldMove = false;
 	}

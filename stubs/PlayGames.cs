@@ -1,7 +1,8 @@
 // A small stand-in for Google Play Games through Prime31's plug-in API, written for this game: an
 // in-memory service on this machine. Each call is answered at once through the matching GPGManager
 // event. Sign-in succeeds with the local player's id unless a test has set an error to answer with;
-// each board keeps every player's best; a board loads best first, ranked from 1; unlocks are kept;
+// each board keeps every player's best; a board loads a page of 25, best first, ranked from 1: the
+// top of the board, or with personalWindow the page around the local player; unlocks are kept;
 // increments add their steps. Tests may read what it holds and clear it.
 using System;
 using System.Collections;
@@ -29,6 +30,7 @@ public class GPGPlayerInfo
 public static class PlayGameServices
 {
 	public const string LocalPlayerId = "local-player";
+	public const int PageSize = 25;
 
 	/// <summary>Set by a test: every sign-in fails with this error until it is cleared.</summary>
 	public static string authenticationError;
@@ -89,7 +91,8 @@ public static class PlayGameServices
 				scores.Add(score);
 			}
 		}
-		GPGManager.AnswerLoad(scores);
+		int start = personalWindow ? Math.Max(0, scores.FindIndex(e => e.playerId == LocalPlayerId) - PageSize / 2) : 0;
+		GPGManager.AnswerLoad(scores.Skip(start).Take(PageSize).ToList());
 	}
 
 	public static void unlockAchievement(string achievementId, bool showsCompletionNotification)

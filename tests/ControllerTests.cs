@@ -91,6 +91,8 @@ public class ControllerTests
 		Board("board-total-kills", "rival", 900);
 		Board("board-total-kills", PlayGameServices.LocalPlayerId, 50);
 		Board("board-total-score", PlayGameServices.LocalPlayerId, 1000);
+		for (int i = 0; i < PlayGameServices.PageSize; i++)
+			Board("board-total-score", "rival" + i, 2000 + i);
 		Engine.Run(0.3f);
 		GameController game = Game.Round(1);
 		game.UpdateScore(300, "cow");
@@ -102,6 +104,7 @@ public class ControllerTests
 		Assert.Equal(52, PlayGameServices.leaderboards["board-total-kills"][PlayGameServices.LocalPlayerId]);
 		Assert.Equal(1300, PlayGameServices.leaderboards["board-total-score"][PlayGameServices.LocalPlayerId]);
 		Assert.Equal(2, KTGameCenter.SharedCenter().killingsRank);
+		Assert.Equal(PlayGameServices.PageSize + 1, KTGameCenter.SharedCenter().totalScoreRank);
 	}
 
 	[Fact]

@@ -411,6 +411,13 @@ public class GameControllerTests
 		Engine.Run(200);
 		Assert.Equal(600, controller.GetTotalScore());
 		Assert.Equal("Mission\nCompleted", game.missionEndWindow.titleLabel.text);
+
+		Object.Destroy(AdManager.SharedController());
+		game = Game.Round(2, 1);
+		GameObject.Find("MissionStartWindow").SendMessage("OnClick");
+		game.UpdateScore(100, "car");
+		game.EndMissions(true);
+		Assert.Equal(700, controller.GetTotalScore());
 	}
 
 	[Fact]
@@ -455,10 +462,13 @@ public class GameControllerTests
 		Game.Start();
 		GameController game = Game.Round(1);
 		Vector3 start = game.gastroid.transform.position;
+		Gastaroid spawned = ((GameObject)Object.Instantiate(game.gastroid.gameObject)).GetComponent<Gastaroid>();
+		spawned.Activate();
 		game.gastroid.Activate();
 		Assert.True(game.gastroid.animation.IsPlaying("run"));
 		Engine.Run(1);
 		Assert.Equal(start.z + 10, game.gastroid.transform.position.z, 0);
+		Assert.Equal(start.z + 10, spawned.transform.position.z, 0);
 		game.gastroid.animation.Play("idle");
 		game.gastroid.Activate();
 		Assert.True(game.gastroid.animation.IsPlaying("idle"));

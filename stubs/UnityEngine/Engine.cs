@@ -20,6 +20,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public IEnumerator body;
+			public string name;
 			public int frame;
 			public double until;
 		}
@@ -111,7 +112,7 @@ namespace UnityEngine
 			{
 				if (r.owner.destroyed)
 					routines.Remove(r);
-				else if (frame >= r.frame && now + Slack >= r.until)
+				else if (routines.Contains(r) && frame >= r.frame && now + Slack >= r.until)
 					Advance(r);
 			}
 			foreach (Repeat r in invokes.ToArray())
@@ -354,13 +355,25 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static void StartRoutine(MonoBehaviour owner, IEnumerator body)
+		internal static void StartRoutine(MonoBehaviour owner, IEnumerator body, string name = null)
 		{
 			Routine r = new Routine();
 			r.owner = owner;
 			r.body = body;
+			r.name = name;
 			routines.Add(r);
 			Advance(r);
+		}
+
+		internal static IEnumerator CallRoutine(MonoBehaviour owner, string methodName, object value)
+		{
+			MethodInfo m = owner.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+			return (IEnumerator)m.Invoke(owner, new object[] { value });
+		}
+
+		internal static void StopRoutines(MonoBehaviour owner, string name)
+		{
+			routines.RemoveAll(r => r.owner == owner && r.name == name);
 		}
 
 		private static void Advance(Routine r)

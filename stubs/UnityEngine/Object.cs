@@ -216,12 +216,16 @@ namespace UnityEngine
 			Engine.StartRoutine(this, routine);
 		}
 
-		/// <summary>
-		/// Stops only coroutines started by name. The scripts start every coroutine from an
-		/// IEnumerator, so there is none by name to stop.
-		/// </summary>
+		/// <summary>Calls the named method, private or public, with the value, and runs the routine it returns.</summary>
+		public void StartCoroutine(string methodName, object value)
+		{
+			Engine.StartRoutine(this, Engine.CallRoutine(this, methodName, value), methodName);
+		}
+
+		/// <summary>Stops only coroutines started by name.</summary>
 		public void StopCoroutine(string methodName)
 		{
+			Engine.StopRoutines(this, methodName);
 		}
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
