@@ -367,8 +367,7 @@ namespace UnityEngine
 
 		internal static IEnumerator CallRoutine(MonoBehaviour owner, string methodName, object value)
 		{
-			MethodInfo m = owner.GetType().GetMethod(methodName, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-			return (IEnumerator)m.Invoke(owner, new object[] { value });
+			return (IEnumerator)FindMessage(owner.GetType(), methodName).Invoke(owner, new object[] { value });
 		}
 
 		internal static void StopRoutines(MonoBehaviour owner, string name)
