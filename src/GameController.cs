@@ -146,7 +146,7 @@ public class GameController : MonoBehaviour
 			
 			int count = Controller.SharedController().GetEnergyCount();
 			// The 8 bars give 8 ticks; for example 4 remaining bars give 0.5.
-			float seconds = ((float)count) / 8f;
+			float energyFraction = count / 8f;
 			int missionNumber = Controller.SharedController().missionNumber;
 			string missionLabel = string.Empty;
 			
@@ -237,12 +237,12 @@ public class GameController : MonoBehaviour
 		// The cast binds before the division, so the float is truncated first: 240 seconds gives
 		// 04:00, and 59.9 gives 00:59.
 		int minutes = (int) time / 60;
-		int seconds1 = (int) time % 60;
+		int seconds = (int) time % 60;
 		
-		string minutes1 = minutes.ToString("00");
-		string seconds2 = seconds1.ToString("00");
+		string minutesText = minutes.ToString("00");
+		string secondsText = seconds.ToString("00");
 		
-		timeLabel.text = string.Empty + minutes1 + ":" + seconds2;
+		timeLabel.text = string.Empty + minutesText + ":" + secondsText;
 		
 		score = 0;
 		msgLabel.gameObject.SetActive(false);
@@ -629,10 +629,10 @@ public class GameController : MonoBehaviour
 			int minutes = (int) time / 60;
 			int seconds = (int) time % 60;
 			
-			string minutes1 = minutes.ToString("00");
-			string seconds2 = seconds.ToString("00");
+			string minutesText = minutes.ToString("00");
+			string secondsText = seconds.ToString("00");
 			
-			timeLabel.text = string.Empty + minutes1 + ":" + seconds2;
+			timeLabel.text = string.Empty + minutesText + ":" + secondsText;
 			
 			// The cast truncates the time, so the value equals 30 through a whole second; the flag
 			// makes the clip play once.
