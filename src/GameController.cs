@@ -459,7 +459,7 @@ public class GameController : MonoBehaviour
 		// visible.
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideTimeMessageLabel());
 		
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
@@ -480,7 +480,7 @@ public class GameController : MonoBehaviour
 		msgLabel.text = "Time Reduced";
 		msgLabel.gameObject.SetActive(false);
 		msgLabel.gameObject.SetActive(true);
-		StartCoroutine(HideLoadingLabel());
+		StartCoroutine(HideTimeMessageLabel());
 		
 		SoundManager.SharedController().PlayTimeIncrementSound();
 	}
@@ -584,7 +584,7 @@ public class GameController : MonoBehaviour
 		}
 	}
 	
-	IEnumerator HideLoadingLabel()
+	IEnumerator HideTimeMessageLabel()
 	{
 		yield return new WaitForSeconds(1);
 		msgLabel.gameObject.SetActive(false);
