@@ -488,7 +488,7 @@
 						if(shouldAdd)
 						{
 						 print ("submit total score add= " + totalScore);
-						  PlayGameServices.submitScore(score.leaderboardId, (long)((int)score.value + totalScore));
+						  PlayGameServices.submitScore(score.leaderboardId, (int)score.value + totalScore);
 						}
 					  UpdateRanksInScene();
 					}
@@ -498,7 +498,7 @@
 						if(shouldAdd)
 						{
 						 print ("submit total killings= " + killingsScore);
-						  PlayGameServices.submitScore(score.leaderboardId, (long)((int)score.value + killingsScore));
+						  PlayGameServices.submitScore(score.leaderboardId, (int)score.value + killingsScore);
 						}
 					  UpdateRanksInScene();
 					}
@@ -631,8 +631,7 @@
 				key = level4Key;
 			else if(level == 5)
 				key = level5Key;
-			bool hasKey = PlayerPrefs.HasKey(key);
-			return hasKey;
+			return PlayerPrefs.HasKey(key);
 		}
 		
 		public int GetScore()
@@ -1673,8 +1672,7 @@
 			System.TimeSpan ts = System.DateTime.UtcNow.Subtract(new System.DateTime(1970,1,1,0,0,0));
 			int time = (int)ts.TotalSeconds;
 			int lastTime = GetValue(lastTimeKey);
-			int diff = time - lastTime;
-			return diff;
+			return time - lastTime;
 		}
 		
 		/// <summary>
