@@ -1352,7 +1352,6 @@
 		}
 		
 		
-		#region Mission Step #3
 		/// <summary>
 		/// Only the major version of the OS string is parsed. For example, "7.1" gives 7 and
 		/// "10.3" gives 10. If parsing fails, TryParse sets value to 0.
@@ -1751,5 +1750,4 @@
 		     PlayerPrefs.Save();
 			}
 		}
-		#endregion
 	}
